@@ -61,6 +61,23 @@ namespace Tests
         }
         #endregion
 
+        #region 更新类
+        [Fact]
+        public void LaunchUpdater_StartsUpdateExeWithJoinedArguments()
+        {
+            string log = System.IO.Path.Combine(UpdateHelper.GetAppDirectory(), "Update.log");
+            System.IO.File.Delete(log);
+            UpdateHelper.LaunchUpdater("/tmp/包 1.zip");
+            for (int i = 0; i < 100 && !System.IO.File.Exists(log); i++)
+            {
+                System.Threading.Thread.Sleep(200);
+            }
+            System.Threading.Thread.Sleep(200);
+            string[] expected = { UpdateHelper.GetCurrentProcessName(), "/tmp/包 1.zip", Appinfo.Version, Appinfo.ServerURL };
+            Assert.Equal(expected, System.IO.File.ReadAllLines(log));
+        }
+        #endregion
+
         #region 扩展MsBox
         [Fact]
         public void ShowMessage_ShowsMessageWithVerifyCodeAsCaption()

@@ -102,7 +102,7 @@ namespace UpdateChecker
         /// </summary>
         public static void LaunchUpdater(string Performer)
         {
-            StartProcess(GetAppDirectory() + "\\Update.exe", JoinStrings(new List<string>
+            StartProcess(Path.Combine(GetAppDirectory(), "Update.exe"), JoinStrings(new List<string>
             {
                 GetCurrentProcessName(),//启动更新的程序名字、会传到更新类
                 Performer,//升级文件下载路径(压缩包路径)
