@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
@@ -65,16 +66,16 @@ namespace Tests
         [Fact]
         public void LaunchUpdater_StartsUpdateExeWithJoinedArguments()
         {
-            string log = System.IO.Path.Combine(UpdateHelper.GetAppDirectory(), "Update.log");
-            System.IO.File.Delete(log);
+            string log = Path.Combine(UpdateHelper.GetAppDirectory(), "Update.log");
+            File.Delete(log);
             UpdateHelper.LaunchUpdater("/tmp/包 1.zip");
-            for (int i = 0; i < 100 && !System.IO.File.Exists(log); i++)
+            for (int i = 0; i < 100 && !File.Exists(log); i++)
             {
                 System.Threading.Thread.Sleep(200);
             }
             System.Threading.Thread.Sleep(200);
             string[] expected = { UpdateHelper.GetCurrentProcessName(), "/tmp/包 1.zip", Appinfo.Version, Appinfo.ServerURL };
-            Assert.Equal(expected, System.IO.File.ReadAllLines(log));
+            Assert.Equal(expected, File.ReadAllLines(log));
         }
         #endregion
 
