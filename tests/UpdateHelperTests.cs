@@ -28,6 +28,7 @@ namespace Tests
             HttpListener listener = new HttpListener();
             listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
             listener.Start();
+            string version = Appinfo.Version;
             Task.Run(() =>
             {
                 while (listener.IsListening)
@@ -51,6 +52,9 @@ namespace Tests
                 Appinfo.ServerURL = "http://127.0.0.1:" + port + "/update";
                 Assert.Equal("1.0.0.1", UpdateHelper.ReadVersionAttribute(Appinfo.ServerURL, Appinfo.AppName));
                 Assert.True(UpdateHelper.IsUpdateAvailable());
+                Appinfo.Version = "1.0.0.9";
+                served = "1.0.0.10";
+                Assert.True(UpdateHelper.IsUpdateAvailable());
                 served = Appinfo.Version;
                 Assert.False(UpdateHelper.IsUpdateAvailable());
                 Assert.Equal("", UpdateHelper.ReadVersionAttribute("http://127.0.0.1:" + port + "/missing", Appinfo.AppName));
@@ -58,6 +62,7 @@ namespace Tests
             finally
             {
                 listener.Stop();
+                Appinfo.Version = version;
             }
         }
         #endregion

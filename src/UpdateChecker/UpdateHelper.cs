@@ -20,7 +20,8 @@ namespace UpdateChecker
         public static bool IsUpdateAvailable()
         {
             //如果最新的版本号大于本软件的的版本号，则返回true
-            return 0 < string.Compare(ReadVersionAttribute(Appinfo.ServerURL, Appinfo.AppName), Appinfo.Version);
+            Version serverVersion;
+            return Version.TryParse(ReadVersionAttribute(Appinfo.ServerURL, Appinfo.AppName), out serverVersion) && serverVersion > new Version(Appinfo.Version);
         }
 
         /// <summary>
@@ -134,7 +135,7 @@ namespace UpdateChecker
             string text = "";
             foreach (T i in paramArray)
             {
-                text = ((text == "") ? i.ToString() : (text + joinString + ((i == null) ? null : i.ToString())));
+                text = ((text == "") ? ((i == null) ? "" : i.ToString()) : (text + joinString + ((i == null) ? null : i.ToString())));
             }
             return text;
         }

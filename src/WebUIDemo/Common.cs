@@ -67,7 +67,10 @@ namespace WebUIDemo
                 cs.Write(inputByteArray, 0, inputByteArray.Length);
                 cs.FlushFinalBlock();
             }
-            catch { }
+            catch
+            {
+                return "";
+            }
             return System.Text.Encoding.Default.GetString(ms.ToArray());
         }
         #endregion
