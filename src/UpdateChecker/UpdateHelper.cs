@@ -19,7 +19,7 @@ namespace UpdateChecker
         /// </summary>
         public static bool IsUpdateAvailable()
         {
-            //如果最新的版本号大于本软件的的版本号，则返回true
+            //如果最新的版本号大于本软件的版本号，则返回true
             Version serverVersion;
             return Version.TryParse(ReadVersionAttribute(Appinfo.ServerURL, Appinfo.AppName), out serverVersion) && serverVersion > new Version(Appinfo.Version);
         }
@@ -32,25 +32,25 @@ namespace UpdateChecker
         /// <returns></returns>
         public static string ReadVersionAttribute(string url, string appName)
         {
-            string text;
+            string version;
             try
             {
-                string url2 = url + GetUpdateFilePath(appName);
+                string xmlUrl = url + GetUpdateFilePath(appName);
                 XmlDocument xmlDocument = null;
-                if (!DownloadXml(url2, ref xmlDocument))
+                if (!DownloadXml(xmlUrl, ref xmlDocument))
                 {
-                    text = "";
+                    version = "";
                 }
                 else
                 {
-                    text = xmlDocument.SelectSingleNode("AutoUpdater").SelectSingleNode(appName).Attributes["version"].Value;
+                    version = xmlDocument.SelectSingleNode("AutoUpdater").SelectSingleNode(appName).Attributes["version"].Value;
                 }
             }
             catch
             {
-                text = "";
+                version = "";
             }
-            return text;
+            return version;
         }
 
         /// <summary>
@@ -60,8 +60,7 @@ namespace UpdateChecker
         /// <returns></returns>
         public static string GetUpdateFilePath(string appName)
         {
-            string result = ".xml";
-            return result;
+            return ".xml";
         }
 
         /// <summary>
@@ -72,12 +71,11 @@ namespace UpdateChecker
             bool result;
             try
             {
-                string text = url;
-                string text2 = "";
-                HttpHelper.GetResponse(ref text2, url, "utf-8", string.Empty, text, 10000, "", true);
+                string html = "";
+                HttpHelper.GetResponse(ref html, url, "utf-8", string.Empty, url, 10000, "", true);
                 xmlDoc = new XmlDocument();
                 xmlDoc.XmlResolver = null;
-                xmlDoc.LoadXml(text2);
+                xmlDoc.LoadXml(html);
                 result = true;
             }
             catch
@@ -95,18 +93,18 @@ namespace UpdateChecker
         /// </summary>
         public static string GetAppDirectory()
         {
-            return Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location.ToString());
+            return Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
         }
 
         /// <summary>
         /// 执行自动更新下载
         /// </summary>
-        public static void LaunchUpdater(string Performer)
+        public static void LaunchUpdater(string packagePath)
         {
             StartProcess(Path.Combine(GetAppDirectory(), "Update.exe"), JoinStrings(new List<string>
             {
                 GetCurrentProcessName(),//启动更新的程序名字、会传到更新类
-                Performer,//升级文件下载路径(压缩包路径)
+                packagePath,//升级文件下载路径(压缩包路径)
                 Appinfo.Version,//当前版本
                 Appinfo.ServerURL,//更新XML文件的url
             }, "|sp|"));
@@ -133,9 +131,9 @@ namespace UpdateChecker
         public static string JoinItems<T>(T[] paramArray, string joinString)
         {
             string text = "";
-            foreach (T i in paramArray)
+            foreach (T item in paramArray)
             {
-                text = ((text == "") ? ((i == null) ? "" : i.ToString()) : (text + joinString + ((i == null) ? null : i.ToString())));
+                text = text == "" ? (item == null ? "" : item.ToString()) : text + joinString + (item == null ? null : item.ToString());
             }
             return text;
         }
@@ -143,7 +141,7 @@ namespace UpdateChecker
         /// <summary>
         /// 拼接字符串(List(String))
         /// </summary>
-        /// <param name="list">要拼接的字符串列表</param>
+        /// <param name="listString">要拼接的字符串列表</param>
         /// <param name="joinString">拼接符号</param>
         /// <returns></returns>
         public static string JoinStrings(List<string> listString, string joinString)
@@ -166,7 +164,7 @@ namespace UpdateChecker
         /// <summary>
         /// 拼接字符串(List(Double))
         /// </summary>
-        /// <param name="list">要拼接的字符串列表</param>
+        /// <param name="listDouble">要拼接的数字列表</param>
         /// <param name="joinString">拼接符号</param>
         /// <returns></returns>
         public static string JoinDoubles(List<double> listDouble, string joinString)
@@ -208,16 +206,16 @@ namespace UpdateChecker
         public static string JoinKeyValuePairs(Dictionary<string, string> dictionary, string joinString)
         {
             StringBuilder stringBuilder = new StringBuilder();
-            foreach (string text in dictionary.Keys)
+            foreach (string key in dictionary.Keys)
             {
-                string text2 = text + "=" + dictionary[text];
+                string pair = key + "=" + dictionary[key];
                 if (stringBuilder.Length == 0)
                 {
-                    stringBuilder.Append(text2);
+                    stringBuilder.Append(pair);
                 }
                 else
                 {
-                    stringBuilder.Append(joinString + text2);
+                    stringBuilder.Append(joinString + pair);
                 }
             }
             return stringBuilder.ToString();
