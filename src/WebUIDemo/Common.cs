@@ -18,14 +18,14 @@ namespace WebUIDemo
         /// <returns>以16进制形式返回加密后的字符串</returns>
         public static string DesEncrypt(string pToEncrypt, string sKey)
         {
-             StringBuilder ret = new StringBuilder();
+            StringBuilder ret = new StringBuilder();
             try
             {
                 DESCryptoServiceProvider des = new DESCryptoServiceProvider();
-                byte[] inputByteArray = System.Text.Encoding.Default.GetBytes(pToEncrypt);
+                byte[] inputByteArray = Encoding.Default.GetBytes(pToEncrypt);
                 //建立加密对象的密钥和偏移量，此值重要，不能修改
-                des.Key = System.Text.ASCIIEncoding.ASCII.GetBytes(sKey);
-                des.IV = System.Text.ASCIIEncoding.ASCII.GetBytes(sKey);
+                des.Key = Encoding.ASCII.GetBytes(sKey);
+                des.IV = Encoding.ASCII.GetBytes(sKey);
                 MemoryStream ms = new MemoryStream();
                 CryptoStream cs = new CryptoStream(ms, des.CreateEncryptor(), CryptoStreamMode.Write);
                 cs.Write(inputByteArray, 0, inputByteArray.Length);
@@ -56,12 +56,11 @@ namespace WebUIDemo
                 byte[] inputByteArray = new byte[pToDecrypt.Length / 2];
                 for (int x = 0; x < pToDecrypt.Length / 2; x++)
                 {
-                    int i = (Convert.ToInt32(pToDecrypt.Substring(x * 2, 2), 16));
-                    inputByteArray[x] = (byte)i;
+                    inputByteArray[x] = Convert.ToByte(pToDecrypt.Substring(x * 2, 2), 16);
                 }
                 //建立加密对象的密钥和偏移量
-                des.Key = System.Text.ASCIIEncoding.ASCII.GetBytes(sKey);
-                des.IV = System.Text.ASCIIEncoding.ASCII.GetBytes(sKey);
+                des.Key = Encoding.ASCII.GetBytes(sKey);
+                des.IV = Encoding.ASCII.GetBytes(sKey);
 
                 CryptoStream cs = new CryptoStream(ms, des.CreateDecryptor(), CryptoStreamMode.Write);
                 cs.Write(inputByteArray, 0, inputByteArray.Length);
@@ -71,7 +70,7 @@ namespace WebUIDemo
             {
                 return "";
             }
-            return System.Text.Encoding.Default.GetString(ms.ToArray());
+            return Encoding.Default.GetString(ms.ToArray());
         }
         #endregion
     }
