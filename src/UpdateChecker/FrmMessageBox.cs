@@ -20,6 +20,7 @@ namespace UpdateChecker
         public FrmMessageBox(string message, string verifyCode, bool topMost, bool halfScreen)
         {
             Text = verifyCode;
+            TopMost = topMost;
             StartPosition = FormStartPosition.CenterScreen;
             Rectangle area = Screen.PrimaryScreen.WorkingArea;
             Size = halfScreen ? new Size(area.Width / 2, area.Height / 2) : new Size(360, 200);
